@@ -185,6 +185,8 @@ namespace SmartDeviceProject1
 			this.Controls.Add(this.listview);
 
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+			this.Bounds = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
 			this.MinimizeBox = true;			
 			this.TopMost = false;			
 			this.Menu = this.mainMenu1;
@@ -192,6 +194,7 @@ namespace SmartDeviceProject1
 			this.Load += new System.EventHandler(this.MM_Load);
 			this.Resize += new EventHandler(MM_Resize);
 			this.GotFocus += new EventHandler(MM_GotFocus);			
+			this.listview.Enter += new EventHandler(MM_GotFocus);
 			this.ResumeLayout(false);
 		}
 		#endregion
@@ -308,7 +311,7 @@ namespace SmartDeviceProject1
 			base.OnClosing(e);
 			save_config();
 			if(stream_player != null){
-				System.Runtime.InteropServices.Marshal.FinalReleaseComObject(stream_player);
+				if(System.Runtime.InteropServices.Marshal.IsComObject(stream_player)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(stream_player);
 				stream_player = null;
 			}
 			stacja = null;
@@ -463,6 +466,7 @@ namespace SmartDeviceProject1
 		        stacja.Show();
 			}else{
 				stacja = null;
+				MM_GotFocus(sender, e);
 			}
 		}
 		

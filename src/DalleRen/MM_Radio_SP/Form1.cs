@@ -71,7 +71,7 @@ namespace SmartDeviceProject1
         private Bitmap dec_tmp;
         private Bitmap dec_tmp_on;
 
-        private Bitmap bmp_tmp = new Bitmap("\\Application Data\\DalleRen\\images\\mm.png");
+        private Bitmap bmp_tmp = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes("\\Application Data\\Miasto Muzyki\\images\\mm.png")));
         private int bg_bottom_y=0;
         
         public StacjaForm()
@@ -193,17 +193,17 @@ namespace SmartDeviceProject1
             //
             // tmp buttons
             //
-            this.play_tmp = new Bitmap("\\Application Data\\DalleRen\\images\\play.png");
-            this.play_tmp_on = new Bitmap("\\Application Data\\DalleRen\\images\\play_on.png");
+            this.play_tmp = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes("\\Application Data\\Miasto Muzyki\\images\\play.png")));
+            this.play_tmp_on = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes("\\Application Data\\Miasto Muzyki\\images\\play_on.png")));
 
-            this.pause_tmp = new Bitmap("\\Application Data\\DalleRen\\images\\pause.png");
-            this.pause_tmp_on = new Bitmap("\\Application Data\\DalleRen\\images\\pause_on.png");
+            this.pause_tmp = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes("\\Application Data\\Miasto Muzyki\\images\\pause.png")));
+            this.pause_tmp_on = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes("\\Application Data\\Miasto Muzyki\\images\\pause_on.png")));
 
-            this.inc_tmp = new Bitmap("\\Application Data\\DalleRen\\images\\volinc.png");
-            this.inc_tmp_on = new Bitmap("\\Application Data\\DalleRen\\images\\volinc_on.png");
+            this.inc_tmp = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes("\\Application Data\\Miasto Muzyki\\images\\volinc.png")));
+            this.inc_tmp_on = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes("\\Application Data\\Miasto Muzyki\\images\\volinc_on.png")));
             
-            this.dec_tmp = new Bitmap("\\Application Data\\DalleRen\\images\\voldec.png");
-            this.dec_tmp_on = new Bitmap("\\Application Data\\DalleRen\\images\\voldec_on.png");
+            this.dec_tmp = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes("\\Application Data\\Miasto Muzyki\\images\\voldec.png")));
+            this.dec_tmp_on = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes("\\Application Data\\Miasto Muzyki\\images\\voldec_on.png")));
 
             //
             //main form
@@ -211,6 +211,8 @@ namespace SmartDeviceProject1
             this.SuspendLayout();
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.WindowState = FormWindowState.Normal;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+            this.Bounds = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
             this.MinimizeBox = false;
             this.TopMost = false;
             this.Menu = this.mainMenu1;

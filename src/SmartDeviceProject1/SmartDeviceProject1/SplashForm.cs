@@ -32,6 +32,8 @@ namespace SmartDeviceProject1
             
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+            this.Bounds = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
             this.TopMost = false;
             this.Text = "Miasto Muzyki";
             this.BackColor = Color.FromArgb(23, 40, 56);
@@ -97,7 +99,7 @@ namespace SmartDeviceProject1
         }
         private void logo(PaintEventArgs e)
         {
-            Bitmap image = new Bitmap(@"\Application Data\Miasto Muzyki\images\brivaro.png");
+            Bitmap image = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(@"\Application Data\Miasto Muzyki\images\brivaro.png")));
             int x = (w - image.Width) / 2;
             int y = (h - image.Height) / 2;
             e.Graphics.DrawImage(image, x, y);

@@ -44,6 +44,8 @@ namespace SmartDeviceProject1
             // forms properties
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.WindowState = System.Windows.Forms.FormWindowState.Normal;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+            this.Bounds = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
             this.MinimizeBox = false;
             this.Menu = mainMenu1;
             this.TopMost = false;
@@ -86,7 +88,7 @@ namespace SmartDeviceProject1
                 int y = 0;
                 int x = 0;
 
-                Bitmap bm_logo = new Bitmap("\\Application Data\\Miasto Muzyki\\images\\brivaro.png");
+                Bitmap bm_logo = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes("\\Application Data\\Miasto Muzyki\\images\\brivaro.png")));
                 x = (w - bm_logo.Width) / 2;
                 y = (h - menu_height - menu_height - bm_logo.Height) / 2;
                 graphTmp.Clear(this.BackColor);
