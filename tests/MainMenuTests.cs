@@ -84,13 +84,19 @@ namespace MiastoMuzyki.Tests
         public void AboutShowsTheLogoFullScreen()
         {
             Click("menu_right_oprogramie");
-            App.Until(() => MM.about != null && MM.about.Visible);
+            App.Until(() => MM.about != null && MM.about.IsHandleCreated);
             AboutForm about = MM.about;
             Bitmap screen = new Bitmap(480, 640);
-            App.On(about, () => about.DrawToBitmap(screen, new Rectangle(0, 0, 480, 640)));
+            try
+            {
+                App.On(about, () => about.DrawToBitmap(screen, new Rectangle(0, 0, 480, 640)));
+            }
+            finally
+            {
+                App.On(app.mm, () => App.Call(app.mm, "CloseAbout"));
+            }
             Assert.Equal(new Rectangle(0, 0, 480, 640), about.Bounds);
             Assert.Equal(Color.FromArgb(216, 160, 32), screen.GetPixel(240, 320 - SystemInformation.MenuHeight));
-            App.On(app.mm, () => App.Call(app.mm, "CloseAbout"));
         }
 
         [Fact]

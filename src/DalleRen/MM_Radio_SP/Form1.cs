@@ -408,7 +408,7 @@ namespace SmartDeviceProject1
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            if (stationDetails.tytul_arr.Count == 0)
+            if (stationDetails.start_arr.Count < 3)
             {
                 this.plyta_cur = this.plyta_cur_tmp;
                 this.wykonawca_cur = this.wykonawca_cur_tmp;
