@@ -13,7 +13,8 @@ using Xunit;
 namespace MiastoMuzyki.Tests
 {
     // One run of the program as ./start.sh starts it the first time (the payload in \Temp\mm_tmp\),
-    // the list (MM) running on a thread of its own, ended through Menu > Exit.
+    // the list (MM) running on a thread of its own, ended through Menu > Exit. MM's statics start as
+    // in a new process.
     public class App : IDisposable
     {
         public const string Dir = @"\Application Data\Miasto Muzyki\";
@@ -25,6 +26,7 @@ namespace MiastoMuzyki.Tests
             if (Directory.Exists(Dir))
                 Directory.Delete(Dir, true);
             Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../src/mm_tmp"), @"\Temp\mm_tmp");
+            MM.glob_fav_isremoved = false;
             ManualResetEvent loaded = new ManualResetEvent(false);
             ui = new Thread(() => { mm = new MM(); mm.Load += delegate { loaded.Set(); }; Application.Run(mm); });
             ui.Start();
