@@ -23,4 +23,4 @@ if [ -z "${DISPLAY:-}" ]; then
   export DISPLAY=":$(cat "$dfile")"
   echo "Xvfb screen on DISPLAY=$DISPLAY"
 fi
-MONO_IOMAP=all http_proxy="http://127.0.0.1:$port" mono "$exe"
+MONO_IOMAP=all MONO_WINFORMS_XIM_STYLE=disabled http_proxy="http://127.0.0.1:$port" mono "$exe"

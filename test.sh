@@ -10,4 +10,4 @@ dfile=$(mktemp)
 Xvfb -displayfd 3 -screen 0 480x640x24 -nolisten tcp 3>"$dfile" 2>/dev/null & xvfb=$!
 trap 'kill $server $xvfb 2>/dev/null || true' EXIT
 while [ ! -s "$dfile" ] || ! curl -s -o /dev/null -x "http://127.0.0.1:$port" http://www.dalleren.example/pocket/data/stations.php; do sleep 0.2; done
-DISPLAY=":$(cat "$dfile")" MONO_IOMAP=all http_proxy="http://127.0.0.1:$port" timeout 900 dotnet test tests --no-build "$@"
+DISPLAY=":$(cat "$dfile")" MONO_IOMAP=all MONO_WINFORMS_XIM_STYLE=disabled http_proxy="http://127.0.0.1:$port" timeout 900 dotnet test tests --no-build "$@"

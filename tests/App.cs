@@ -19,7 +19,7 @@ namespace MiastoMuzyki.Tests
     {
         public const string Dir = @"\Application Data\Miasto Muzyki\";
         public MM mm;
-        private Thread ui;
+        public Thread ui;
 
         public App()
         {

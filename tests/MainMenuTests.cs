@@ -133,7 +133,7 @@ namespace MiastoMuzyki.Tests
         {
             MM.glob_vol = "35";
             App.On(app.mm, () => ((MenuItem)App.Get(app.mm, "menu_right_zakoncz")).PerformClick());
-            App.Until(() => app.mm.IsDisposed);
+            App.Until(() => app.mm.IsDisposed && !app.ui.IsAlive);
             Assert.Null(MM.stream_player);
             Assert.Contains("<volume>35</volume>", App.Config());
         }
