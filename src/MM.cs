@@ -204,7 +204,6 @@ namespace SmartDeviceProject1
 			allStations = new all_stations();
 			
 			Thread aaa = new Thread(new ThreadStart(StartSplash));
-			aaa.Start();
 						
 			Cursor.Current = Cursors.WaitCursor;
 						
@@ -212,6 +211,7 @@ namespace SmartDeviceProject1
 			if(!Directory.Exists(@"\Application Data\Miasto Muzyki\images\")){
 				copy_skins_buttons();
 			}
+			aaa.Start();
 			configApp = new config_app();
 			menuLanguages = new menu_languages();
 						

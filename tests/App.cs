@@ -66,6 +66,14 @@ namespace MiastoMuzyki.Tests
             return rows;
         }
 
+        // how many logos the list has, read on its own thread, as it draws them
+        public int Logos()
+        {
+            int count = 0;
+            On(mm, () => count = MM.allStations.station_logos.Images.Count);
+            return count;
+        }
+
         public static string Config()
         {
             return File.ReadAllText(MM.conf_xml);

@@ -64,7 +64,7 @@ namespace MiastoMuzyki.Tests
             File.Delete(all_stations.images_dir + "7.png");
             Click("menu_right_ulubione");
             Assert.Equal(new[] { "Jazz na Starówce 0", "Dżingle i Hity (new) 1" }, app.Rows());
-            Assert.Equal(2, MM.allStations.station_logos.Images.Count);
+            Assert.Equal(2, app.Logos());
             Assert.True(File.Exists(all_stations.images_dir + "7.png"));
             Assert.Contains("<favourites>on</favourites>", App.Config());
 

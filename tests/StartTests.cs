@@ -20,7 +20,7 @@ namespace MiastoMuzyki.Tests
             foreach (string file in new[] { "languages.xml", "config.xml", @"images\mm.png", @"images\play.png", @"images\brivaro.png" })
                 Assert.True(File.Exists(App.Dir + file), file);
             Assert.Equal(new[] { "Pop Miasta 0", "Jazz na Starówce 1", "Rock Kamienica (new) 2", "Dżingle i Hity (new) 3" }, app.Rows());
-            Assert.Equal(4, MM.allStations.station_logos.Images.Count);
+            Assert.Equal(4, app.Logos());
             Assert.Equal("Miasto Muzyki", app.mm.Text);
         }
 

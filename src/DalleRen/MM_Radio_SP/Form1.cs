@@ -926,6 +926,7 @@ namespace SmartDeviceProject1
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
             base.OnClosing(e);
+            clock.Dispose();
             MM.stream_player.controls.stop();
             this.save_config();
             MM.isloaded = false;
