@@ -39,7 +39,7 @@ namespace MiastoMuzyki.Tests
             if (MM.isloaded)
                 Close(MM.stacja);
             if (ui.IsAlive)
-                On(mm, () => Call(mm, "menu_right_zakoncz_Click", null, EventArgs.Empty));
+                Click(mm, "menu_right_zakoncz");
             ui.Join(30000);
         }
 
@@ -81,13 +81,26 @@ namespace MiastoMuzyki.Tests
 
         public static void Close(StacjaForm stacja)
         {
-            On(stacja, () => Call(stacja, "menu_left_Click", null, EventArgs.Empty));
+            Click(stacja, "menu_left");
             Until(() => !MM.isloaded);
         }
 
         public static stations_details Details(StacjaForm stacja)
         {
             return (stations_details)Get(stacja, "stationDetails");
+        }
+
+        // a tap on the form's menu item or control of that name
+        public static void Click(Form form, string name)
+        {
+            object target = Get(form, name);
+            On(form, () =>
+            {
+                if (target is MenuItem)
+                    ((MenuItem)target).PerformClick();
+                else
+                    Call(target, "OnClick", EventArgs.Empty);
+            });
         }
 
         public static void On(Control control, Action action)

@@ -16,12 +16,6 @@ namespace MiastoMuzyki.Tests
             this.app = app;
         }
 
-        private void Click(string menu)
-        {
-            MenuItem item = (MenuItem)App.Get(app.mm, menu);
-            App.On(app.mm, () => item.PerformClick());
-        }
-
         [Fact]
         public void EachLanguageHasItsFourteenTextsInTheOrderTheMenusIndexThem()
         {
@@ -44,7 +38,7 @@ namespace MiastoMuzyki.Tests
         [Fact]
         public void ALanguageChosenChangesTheMenusAndTheStationScreenAndIsSaved()
         {
-            Click("menu_right_jezyk_de");
+            App.Click(app.mm, "menu_right_jezyk_de");
             Assert.True(((MenuItem)App.Get(app.mm, "menu_right_jezyk_de")).Checked);
             Assert.False(((MenuItem)App.Get(app.mm, "menu_right_jezyk_pl")).Checked);
             Assert.Equal("Beenden", ((MenuItem)App.Get(app.mm, "menu_right_zakoncz")).Text);
@@ -52,7 +46,7 @@ namespace MiastoMuzyki.Tests
             StacjaForm stacja = app.Open(0);
             Assert.Equal("Schließen", ((MenuItem)App.Get(stacja, "menu_right_zakoncz")).Text);
             App.Close(stacja);
-            Click("menu_right_jezyk_pl");
+            App.Click(app.mm, "menu_right_jezyk_pl");
             Assert.Equal("Zakończ", ((MenuItem)App.Get(app.mm, "menu_right_zakoncz")).Text);
             Assert.Contains("<language>pl</language>", App.Config());
         }
@@ -62,20 +56,20 @@ namespace MiastoMuzyki.Tests
         {
             MM.glob_fav_ids = ",2,7,";
             File.Delete(all_stations.images_dir + "7.png");
-            Click("menu_right_ulubione");
+            App.Click(app.mm, "menu_right_ulubione");
             Assert.Equal(new[] { "Jazz na Starówce 0", "Dżingle i Hity (new) 1" }, app.Rows());
             Assert.Equal(2, app.Logos());
             Assert.True(File.Exists(all_stations.images_dir + "7.png"));
             Assert.Contains("<favourites>on</favourites>", App.Config());
 
             StacjaForm stacja = app.Open(0);
-            App.On(stacja, () => ((MenuItem)App.Get(stacja, "menu_right_ulubione_usun")).PerformClick());
+            App.Click(stacja, "menu_right_ulubione_usun");
             App.Close(stacja);
             ListView list = (ListView)App.Get(app.mm, "listview");
             App.On(app.mm, () => App.Call(list, "OnEnter", EventArgs.Empty));
             Assert.Equal(new[] { "Dżingle i Hity (new) 0" }, app.Rows());
 
-            Click("menu_right_ulubione");
+            App.Click(app.mm, "menu_right_ulubione");
             Assert.Equal(4, app.Rows().Length);
             Assert.Contains("<favourites>off</favourites>", App.Config());
         }
@@ -83,7 +77,7 @@ namespace MiastoMuzyki.Tests
         [Fact]
         public void AboutShowsTheLogoFullScreen()
         {
-            Click("menu_right_oprogramie");
+            App.Click(app.mm, "menu_right_oprogramie");
             App.Until(() => MM.about != null && MM.about.IsHandleCreated);
             AboutForm about = MM.about;
             Bitmap screen = new Bitmap(480, 640);
@@ -132,7 +126,7 @@ namespace MiastoMuzyki.Tests
         public void ExitSavesTheConfigReleasesThePlayerAndEnds()
         {
             MM.glob_vol = "35";
-            App.On(app.mm, () => ((MenuItem)App.Get(app.mm, "menu_right_zakoncz")).PerformClick());
+            App.Click(app.mm, "menu_right_zakoncz");
             App.Until(() => app.mm.IsDisposed && !app.ui.IsAlive);
             Assert.Null(MM.stream_player);
             Assert.Contains("<volume>35</volume>", App.Config());

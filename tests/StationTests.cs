@@ -19,18 +19,6 @@ namespace MiastoMuzyki.Tests
             this.app = app;
         }
 
-        private static void Click(StacjaForm stacja, string control)
-        {
-            object target = App.Get(stacja, control);
-            App.On(stacja, () =>
-            {
-                if (target is MenuItem)
-                    ((MenuItem)target).PerformClick();
-                else
-                    App.Call(target, "OnClick", EventArgs.Empty);
-            });
-        }
-
         private static string Console(Action action)
         {
             TextWriter console = System.Console.Out;
@@ -103,30 +91,30 @@ namespace MiastoMuzyki.Tests
             StacjaForm stacja = app.Open(1);
             Control play = (Control)App.Get(stacja, "play_btn");
             Control label = (Control)App.Get(stacja, "vol_text");
-            Click(stacja, "pause_btn");
+            App.Click(stacja, "pause_btn");
             Assert.Equal(WMPPlayState.wmppsStopped, MM.stream_player.playState);
             Assert.True(play.Visible);
-            Click(stacja, "play_btn");
+            App.Click(stacja, "play_btn");
             Assert.Equal(WMPPlayState.wmppsPlaying, MM.stream_player.playState);
             Assert.False(play.Visible);
 
             int volume = MM.stream_player.settings.volume;
-            Click(stacja, "vol_inc_btn");
+            App.Click(stacja, "vol_inc_btn");
             Assert.Equal(volume + 5 + "%", label.Text);
             Assert.Equal(volume + 5, MM.stream_player.settings.volume);
             for (int i = 0; i < 21; i++)
-                Click(stacja, "vol_dec_btn");
+                App.Click(stacja, "vol_dec_btn");
             Assert.Equal("0%", label.Text);
             Assert.Equal(System.Drawing.Color.Red, label.ForeColor);
             Assert.True(MM.stream_player.settings.mute);
-            Click(stacja, "vol_inc_btn");
+            App.Click(stacja, "vol_inc_btn");
             Assert.Equal("5%", label.Text);
             Assert.False(MM.stream_player.settings.mute);
 
-            Click(stacja, "menu_right_wycisz");
+            App.Click(stacja, "menu_right_wycisz");
             Assert.True(MM.stream_player.settings.mute);
             Assert.Equal(System.Drawing.Color.Red, label.ForeColor);
-            Click(stacja, "menu_right_wycisz");
+            App.Click(stacja, "menu_right_wycisz");
             Assert.False(MM.stream_player.settings.mute);
             Assert.Equal(System.Drawing.Color.White, label.ForeColor);
             App.Close(stacja);
@@ -138,17 +126,17 @@ namespace MiastoMuzyki.Tests
             StacjaForm stacja = app.Open(2);
             Assert.True(((MenuItem)App.Get(stacja, "menu_right_ulubione_dodaj")).Enabled);
             Assert.False(((MenuItem)App.Get(stacja, "menu_right_ulubione_usun")).Enabled);
-            Click(stacja, "menu_right_ulubione_dodaj");
+            App.Click(stacja, "menu_right_ulubione_dodaj");
             App.Close(stacja);
             stacja = app.Open(0);
-            Click(stacja, "menu_right_ulubione_dodaj");
+            App.Click(stacja, "menu_right_ulubione_dodaj");
             Assert.Contains("<stationid>,5,1,</stationid>", App.Config());
             App.Close(stacja);
 
             stacja = app.Open(2);
             Assert.False(((MenuItem)App.Get(stacja, "menu_right_ulubione_dodaj")).Enabled);
             Assert.True(((MenuItem)App.Get(stacja, "menu_right_ulubione_usun")).Enabled);
-            Click(stacja, "menu_right_ulubione_usun");
+            App.Click(stacja, "menu_right_ulubione_usun");
             Assert.Equal(",1,", MM.glob_fav_ids);
             Assert.True(MM.glob_fav_isremoved);
             Assert.Contains("<stationid>,1,</stationid>", App.Config());
@@ -159,9 +147,9 @@ namespace MiastoMuzyki.Tests
         public void ClosingStopsTheStreamAndSavesTheVolume()
         {
             StacjaForm stacja = app.Open(0);
-            Click(stacja, "vol_inc_btn");
+            App.Click(stacja, "vol_inc_btn");
             int volume = MM.stream_player.settings.volume;
-            Click(stacja, "menu_right_zakoncz");
+            App.Click(stacja, "menu_right_zakoncz");
             App.Until(() => !MM.isloaded && stacja.IsDisposed);
             Assert.Equal(WMPPlayState.wmppsStopped, MM.stream_player.playState);
             Assert.Contains("<volume>" + volume + "</volume>", App.Config());
@@ -171,7 +159,7 @@ namespace MiastoMuzyki.Tests
         public void ScreenOffKeepsTheWifiPowered()
         {
             StacjaForm stacja = app.Open(0);
-            string output = Console(() => Click(stacja, "menu_right_wylaczekran"));
+            string output = Console(() => App.Click(stacja, "menu_right_wylaczekran"));
             Assert.Equal("Power: unattended mode on\nPower: WiFi kept on\nScreen: off\n", output.Replace("\r", ""));
             App.Close(stacja);
         }
