@@ -259,7 +259,8 @@ namespace SmartDeviceProject1
 		}
 
 		void update_progressbar(int proc){
-			splash.ShowProgress(proc);
+			if (splash == null || !splash.IsHandleCreated) return;
+			splash.Invoke(new Action<int>(splash.ShowProgress), proc);
 		}
 		
 		void CloseSplash() {
@@ -368,11 +369,14 @@ namespace SmartDeviceProject1
 	                Graphics g = e.Graphics;
 	                //图形显示到容器显示表面(这里是指我的对话框)，
 	                g.DrawImage(backBuffer, 0, 0);
-	                g.Dispose();
 	            }
 	            finally
 	            {
 	                if (backGraphics != null) backGraphics.Dispose();
+	                backBuffer.Dispose();
+	                titleFont.Dispose();
+	                titleBrush.Dispose();
+	                sf.Dispose();
 	            }
             
 	            if(splash != null){

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using SmartDeviceProject1;
 using Xunit;
@@ -20,6 +21,7 @@ namespace MiastoMuzyki.Tests
         public void EachLanguageHasItsFourteenTextsInTheOrderTheMenusIndexThem()
         {
             string language = MM.glob_menulng;
+            string languages = File.ReadAllText(menu_languages.lang_xml);
             try
             {
                 MM.glob_menulng = "pl";
@@ -28,10 +30,16 @@ namespace MiastoMuzyki.Tests
                 Assert.Equal(new object[] { "Stations", "Menu", "Exit", "About", "Mute", "Screen off", "Language", "English", "Deutsch", "Polski", "Favourites", "Add", "Remove", "Close" }, new menu_languages().menu_lang.ToArray());
                 MM.glob_menulng = "de";
                 Assert.Equal(new object[] { "Sender", "Menü", "Beenden", "Über", "Stumm", "Bildschirm aus", "Sprache", "English", "Deutsch", "Polski", "Favoriten", "Hinzufügen", "Entfernen", "Schließen" }, new menu_languages().menu_lang.ToArray());
+
+                // a file written without indentation, a text left empty in another language
+                File.WriteAllText(menu_languages.lang_xml, Regex.Replace(languages, @">\s+<", "><").Replace("<about>About</about>", "<about/>"));
+                MM.glob_menulng = "pl";
+                Assert.Equal(14, new menu_languages().menu_lang.Count);
             }
             finally
             {
                 MM.glob_menulng = language;
+                File.WriteAllText(menu_languages.lang_xml, languages);
             }
         }
 
@@ -94,7 +102,7 @@ namespace MiastoMuzyki.Tests
         }
 
         [Fact]
-        public void AnEmptyElementEndsTheReadingOfTheConfig()
+        public void AnEmptySettingIsReadAsEmptyAndTheSettingsAfterItStillLoad()
         {
             string config = App.Config();
             try
@@ -103,7 +111,8 @@ namespace MiastoMuzyki.Tests
                 MM.glob_fav = "off";
                 new config_app();
                 Assert.Equal("en", MM.glob_menulng);
-                Assert.Equal("off", MM.glob_fav);
+                Assert.Equal("", MM.glob_vol);
+                Assert.Equal("on", MM.glob_fav);
             }
             finally
             {

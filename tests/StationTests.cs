@@ -61,6 +61,18 @@ namespace MiastoMuzyki.Tests
                 Assert.Equal(details.start_arr[i] + " " + (artist == "" ? "" : artist + " - ") + details.tytul_arr[i], rows[i]);
             }
             Assert.Contains("", details.wykonawca_arr.ToArray());
+            Assert.Equal(new object[] { "1", "2", "3", "4", "5", "6", "7", "8" }, details.poz_arr.ToArray());
+
+            // on a 240x400 screen the cover stands beside what plays now, not in the top left corner
+            System.Drawing.Bitmap screen = new System.Drawing.Bitmap(480, 640);
+            App.On(stacja, () =>
+            {
+                stacja.GetType().GetField("w_org", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(stacja, 240);
+                stacja.GetType().GetField("h_org", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(stacja, 400);
+                details.okladka_arr[2] = "http://www.dalleren.example/pocket/covers/150/a.png";
+                stacja.DrawToBitmap(screen, new System.Drawing.Rectangle(0, 0, 480, 640));
+            });
+            Assert.Equal(System.Drawing.Color.FromArgb(138, 79, 191), screen.GetPixel(50, 160));
             App.Close(stacja);
         }
 

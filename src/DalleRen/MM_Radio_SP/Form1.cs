@@ -82,6 +82,19 @@ namespace SmartDeviceProject1
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                this.incoming_call.Changed -= new ChangeEventHandler(incoming_call_Changed);
+                this.bmp_tmp.Dispose();
+                this.play_tmp.Dispose();
+                this.play_tmp_on.Dispose();
+                this.pause_tmp.Dispose();
+                this.pause_tmp_on.Dispose();
+                this.inc_tmp.Dispose();
+                this.inc_tmp_on.Dispose();
+                this.dec_tmp.Dispose();
+                this.dec_tmp_on.Dispose();
+            }
             base.Dispose( disposing );
         }
         #region Windows Form Designer generated code
@@ -408,6 +421,7 @@ namespace SmartDeviceProject1
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
+            System.Threading.Monitor.Enter(stationDetails);
             if (stationDetails.start_arr.Count < 3)
             {
                 this.plyta_cur = this.plyta_cur_tmp;
@@ -550,7 +564,11 @@ namespace SmartDeviceProject1
                     graph2.Clear(this.BackColor);
                     graph2.DrawString(brivaro_s1, drawFont1, drawBrush2, rectF_brivaro);
                     graph2.DrawString(brivaro_s, drawFont1, drawBrush1, rectF_brivaro1);
+                    drawFont1.Dispose();
+                    drawBrush1.Dispose();
+                    drawBrush2.Dispose();
 
+                    this.Click -= new EventHandler(this.StacjaForm_Click);
                     this.Click += new EventHandler(this.StacjaForm_Click);
                 }
                 else
@@ -669,6 +687,10 @@ namespace SmartDeviceProject1
                         o_h = 15;
                         //wyrownanie wertykalne
                         l = o_x + ((115 - (stationDetails.wykonawca_arr.Count * o_h)) / 2);
+
+                        // grafika okladki
+                        p = 14;
+                        le = 97;
 
                         RectF_posi_bold = new RectangleF();
 
@@ -865,6 +887,14 @@ namespace SmartDeviceProject1
             {
                 if (graph2 != null)
                     graph2.Dispose();
+                fontLocalboldTmp.Dispose();
+                fontLocalTmp.Dispose();
+                myBrush.Dispose();
+                myBrush2.Dispose();
+                myBrush3.Dispose();
+                myBrush4.Dispose();
+                fmt.Dispose();
+                System.Threading.Monitor.Exit(stationDetails);
             }
             Graphics graphicsObj = e.Graphics;
             try
@@ -874,8 +904,8 @@ namespace SmartDeviceProject1
             }
             finally
             {
-                if (graphicsObj != null)
-                    graphicsObj.Dispose();
+                if (memoryBitmap != null)
+                    memoryBitmap.Dispose();
             }
         }
         public void KillMe(Object o, EventArgs e)
@@ -1000,6 +1030,8 @@ namespace SmartDeviceProject1
             fav_tmp=fav_tmp.Replace(",,", ",");
             MM.glob_fav_ids = fav_tmp;
             this.save_config();
+            this.menu_right_ulubione_dodaj.Enabled = false;
+            this.menu_right_ulubione_usun.Enabled = true;
         }
         private void menu_right_ulubione_usun_Click(Object sender, EventArgs e)
         {
@@ -1017,6 +1049,8 @@ namespace SmartDeviceProject1
             MM.glob_fav_ids = fav_tmp;
             MM.glob_fav_isremoved = true;
             this.save_config();
+            this.menu_right_ulubione_dodaj.Enabled = true;
+            this.menu_right_ulubione_usun.Enabled = false;
 
         }
         private void wykonawca_tytul_text()
@@ -1407,6 +1441,7 @@ namespace SmartDeviceProject1
                 
                 try
                 {
+                    System.Threading.Monitor.Enter(stationDetails);
                     stationDetails.fill_arr(sid);
                     if (stationDetails.tytul_arr.Count >= 3)
                     {
@@ -1424,6 +1459,7 @@ namespace SmartDeviceProject1
                 }
                 finally
                 {
+                    System.Threading.Monitor.Exit(stationDetails);
                     try
                     {
                         if (this.InvokeRequired == true)

@@ -143,7 +143,7 @@ namespace SmartDeviceProject1
                                     start_arr.Add(value);
                                 }
                             }
-                            else if (reader.Name == "station"& reader.NodeType==XmlNodeType.EndElement)
+                            else if (reader.Name == "poz"& reader.NodeType==XmlNodeType.EndElement)
                             {
                                 break;
                             }

@@ -10,10 +10,11 @@ namespace SmartDeviceProject1
         int w = Screen.PrimaryScreen.Bounds.Width;
         int h = Screen.PrimaryScreen.Bounds.Height;
         int menu_height = System.Windows.Forms.SystemInformation.MenuHeight;
+        Timer stimer;
         public SplashForm()
         {
             //Inicjacja timera
-            Timer stimer = new Timer();
+            stimer = new Timer();
             stimer.Interval = 500;
             stimer.Tick += new EventHandler(stimer_Tick);
             stimer.Enabled = true;
@@ -22,8 +23,8 @@ namespace SmartDeviceProject1
 
         protected override void Dispose(bool disposing)
         {
-            
-            
+            if (disposing)
+                stimer.Dispose();
 
             base.Dispose(disposing);
         }
@@ -43,7 +44,6 @@ namespace SmartDeviceProject1
 
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
-            this.Close();
             base.OnClosing(e);
         }
 
@@ -96,6 +96,8 @@ namespace SmartDeviceProject1
             int x = (int)(w - stringSize.Width) / 2;
             RectangleF labelRect = new RectangleF(x, (int)y, stringSize.Width, stringSize.Height);
             e.Graphics.DrawString(text, font, bluebrush, labelRect);
+            font.Dispose();
+            bluebrush.Dispose();
         }
         private void logo(PaintEventArgs e)
         {
@@ -125,8 +127,8 @@ namespace SmartDeviceProject1
                 int progress_x = (length - 3) * percentage / 100;
                 using (Graphics gr = this.CreateGraphics())
                 {
-                    gr.DrawRectangle(new Pen(Color.White), new Rectangle(x, y, length, 12));
-                    gr.FillRectangle(new SolidBrush(Color.White), new Rectangle(x + 2, y + 2, progress_x, 9));
+                    gr.DrawRectangle(Pens.White, new Rectangle(x, y, length, 12));
+                    gr.FillRectangle(Brushes.White, new Rectangle(x + 2, y + 2, progress_x, 9));
                 }
             }
             else if (w == 240 || h == 240)//landscpae_240
@@ -136,14 +138,14 @@ namespace SmartDeviceProject1
                 int progress_x = (length - 3) * percentage / 100;
                 using (Graphics gr = this.CreateGraphics())
                 {
-                    gr.DrawRectangle(new Pen(Color.White), new Rectangle((w - length) / 2, y, length, 6));
-                    gr.FillRectangle(new SolidBrush(Color.White), new Rectangle(x + 2, y + 2, progress_x, 3));
+                    gr.DrawRectangle(Pens.White, new Rectangle((w - length) / 2, y, length, 6));
+                    gr.FillRectangle(Brushes.White, new Rectangle(x + 2, y + 2, progress_x, 3));
                 }
             }
         }
         private void stimer_Tick(object sender, EventArgs e)
         {
-            while (!MM.allStations.isdownloaded)
+            if (!MM.allStations.isdownloaded)
             {
                 ShowProgress(MM.allStations.perc);
             }

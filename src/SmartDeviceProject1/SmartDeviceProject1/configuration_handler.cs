@@ -25,7 +25,7 @@ namespace SmartDeviceProject1
                 reader.XmlResolver = null;
                 while (reader.Read())
                 {
-                    if (reader.IsEmptyElement)
+                    if (reader.IsEmptyElement && reader.Name == "xml")
                     {
                         break;
                     }

@@ -161,9 +161,9 @@ namespace SmartDeviceProject1
                 }
                 finally
                 {
-                    if (g != null)
+                    if (bm_logo != null)
                     {
-                        ((IDisposable)g).Dispose();
+                        ((IDisposable)bm_logo).Dispose();
                     }
                 }
             }
@@ -173,6 +173,14 @@ namespace SmartDeviceProject1
                 {
                     ((IDisposable)graphTmp).Dispose();
                 }
+                bmTmp.Dispose();
+                font07.Dispose();
+                font08.Dispose();
+                font09.Dispose();
+                font11.Dispose();
+                font12.Dispose();
+                col_white.Dispose();
+                col_yellow.Dispose();
             }
         }
         private int p_x(System.Windows.Forms.PaintEventArgs e, String text, Font font_size)

@@ -16,7 +16,7 @@ namespace SmartDeviceProject1
                 while (reader.Read())
                 {
                     //если нет элементов
-                    if (reader.IsEmptyElement)
+                    if (reader.IsEmptyElement && reader.Name == MM.glob_menulng)
                     {
                         menu_lang.Clear();
                         break;
