@@ -67,8 +67,8 @@ namespace MiastoMuzyki.Tests
             System.Drawing.Bitmap screen = new System.Drawing.Bitmap(480, 640);
             App.On(stacja, () =>
             {
-                stacja.GetType().GetField("w_org", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(stacja, 240);
-                stacja.GetType().GetField("h_org", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(stacja, 400);
+                App.Set(stacja, "w_org", 240);
+                App.Set(stacja, "h_org", 400);
                 details.okladka_arr[2] = "http://www.dalleren.example/pocket/covers/150/a.png";
                 stacja.DrawToBitmap(screen, new System.Drawing.Rectangle(0, 0, 480, 640));
             });
@@ -195,8 +195,8 @@ namespace MiastoMuzyki.Tests
             string output = Console(() => App.On(stacja, () =>
             {
                 App.Call(stacja, "OnClick", EventArgs.Empty);
-                stacja.GetType().GetField("w_org", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(stacja, 640);
-                stacja.GetType().GetField("h_org", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(stacja, 480);
+                App.Set(stacja, "w_org", 640);
+                App.Set(stacja, "h_org", 480);
                 stacja.Refresh();
                 App.Call(stacja, "OnClick", EventArgs.Empty);
             }));
