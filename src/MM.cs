@@ -203,7 +203,7 @@ namespace SmartDeviceProject1
 		{			
 			allStations = new all_stations();
 			
-			Thread aaa = new Thread(new ThreadStart(StartSplash));
+			Thread splash_thread = new Thread(new ThreadStart(StartSplash));
 						
 			Cursor.Current = Cursors.WaitCursor;
 						
@@ -211,7 +211,7 @@ namespace SmartDeviceProject1
 			if(!Directory.Exists(@"\Application Data\Miasto Muzyki\images\")){
 				copy_skins_buttons();
 			}
-			aaa.Start();
+			splash_thread.Start();
 			configApp = new config_app();
 			menuLanguages = new menu_languages();
 						
@@ -512,8 +512,8 @@ namespace SmartDeviceProject1
 				int sidd = short.Parse(sid);
 				isloaded = true;
 		        if(isloaded && sidd > 0){
-					Thread bbb = new Thread(new ThreadStart(StartStacja));
-					bbb.Start();									
+					Thread stacja_thread = new Thread(new ThreadStart(StartStacja));
+					stacja_thread.Start();									
 		        }else{
 		        	return;
 		        }
@@ -541,8 +541,8 @@ namespace SmartDeviceProject1
 			Application.Exit();
 		}
 		void menu_right_oprogramie_Click(object sender, EventArgs e){
-			Thread bbb = new Thread(new ThreadStart(StartAbout));
-			bbb.Start();
+			Thread about_thread = new Thread(new ThreadStart(StartAbout));
+			about_thread.Start();
 		}
 		void menu_right_ulubione_Click(object sender, EventArgs e){
 			menu_right_ulubione.Checked = !menu_right_ulubione.Checked; 
@@ -731,9 +731,9 @@ namespace SmartDeviceProject1
 				
 				string sdir = @"\Temp\mm_tmp\480\";
 				string sdir240 = @"\Temp\mm_tmp\240\";
-				string filesa = @"\Temp\mm_tmp\languages.xml";
-				string configf = @"\Temp\mm_tmp\config.xml";
-				string dirr = @"\Temp\mm_tmp\";
+				string languages_file = @"\Temp\mm_tmp\languages.xml";
+				string config_file = @"\Temp\mm_tmp\config.xml";
+				string tmp_dir = @"\Temp\mm_tmp\";
 				foreach (string file in Directory.GetFiles(sdir)){
 					File.Delete(file);	
 				}
@@ -742,9 +742,9 @@ namespace SmartDeviceProject1
 				}
 				Directory.Delete(sdir);
 				Directory.Delete(sdir240);
-				File.Delete(filesa);
-				File.Delete(configf);
-				Directory.Delete(dirr);
+				File.Delete(languages_file);
+				File.Delete(config_file);
+				Directory.Delete(tmp_dir);
 			}
 		}
 	}

@@ -88,16 +88,16 @@ namespace SmartDeviceProject1
             //Font
             Font font = new Font("Tahoma", size, FontStyle.Regular);
             //Label Brush
-            SolidBrush bluebrush = new SolidBrush(color);
+            SolidBrush labelBrush = new SolidBrush(color);
             //Label rectangle
             SizeF stringSize=new SizeF();
             
             stringSize = e.Graphics.MeasureString(text, font);
             int x = (int)(w - stringSize.Width) / 2;
             RectangleF labelRect = new RectangleF(x, (int)y, stringSize.Width, stringSize.Height);
-            e.Graphics.DrawString(text, font, bluebrush, labelRect);
+            e.Graphics.DrawString(text, font, labelBrush, labelRect);
             font.Dispose();
-            bluebrush.Dispose();
+            labelBrush.Dispose();
         }
         private void logo(PaintEventArgs e)
         {

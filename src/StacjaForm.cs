@@ -26,7 +26,7 @@ namespace SmartDeviceProject1
         private MenuItem menu_right_ulubione_dodaj;
         private MenuItem menu_right_ulubione_usun;
 
-        private System.Collections.ArrayList wt = new System.Collections.ArrayList();
+        private System.Collections.ArrayList wykonawca_tytul_arr = new System.Collections.ArrayList();
 
         private string tytul_cur;
         private string wykonawca_cur;
@@ -47,7 +47,7 @@ namespace SmartDeviceProject1
         
         private string sid;
 
-        private get_url2img tmp_bmp = new get_url2img();
+        private get_url2img url2img = new get_url2img();
         private Image tmp_image = null;
 
         private imagebutton vol_dec_btn;
@@ -535,23 +535,23 @@ namespace SmartDeviceProject1
                     Font drawFont1 = new Font("Tahoma", 12, FontStyle.Regular);
                     SolidBrush drawBrush1 = new SolidBrush(Color.White);
                     SolidBrush drawBrush2 = new SolidBrush(Color.Gold);
-                    SizeF measureszie;
-                    SizeF measureszie2;
-                    measureszie = new SizeF();
-                    measureszie2 = new SizeF();
+                    SizeF measuresize;
+                    SizeF measuresize2;
+                    measuresize = new SizeF();
+                    measuresize2 = new SizeF();
                     int brivaro_posy = (h_org - this.menu_height - this.menu_height) / 6;
 
-                    measureszie = graph2.MeasureString(brivaro_s1, drawFont1);
-                    int brivaro_poss_x = (int)measureszie.Width;
-                    int brivaro_poss_y = (int)measureszie.Height;
+                    measuresize = graph2.MeasureString(brivaro_s1, drawFont1);
+                    int brivaro_poss_x = (int)measuresize.Width;
+                    int brivaro_poss_y = (int)measuresize.Height;
 
                     int brivaro_posx = (w_org - brivaro_poss_x) / 2;
                     int brivaro_posy1 = brivaro_posy * 2;
 
 
-                    measureszie2 = graph2.MeasureString(brivaro_s, drawFont1);
-                    int brivaro_poss_x1 = (int)measureszie2.Width;
-                    int brivaro_poss_y1 = (int)measureszie2.Height;
+                    measuresize2 = graph2.MeasureString(brivaro_s, drawFont1);
+                    int brivaro_poss_x1 = (int)measuresize2.Width;
+                    int brivaro_poss_y1 = (int)measuresize2.Height;
 
                     int brivaro_posx1 = (w_org - brivaro_poss_x1) / 2;
                     int brivaro_posy2 = brivaro_posy * 4;
@@ -722,7 +722,7 @@ namespace SmartDeviceProject1
 
                             logo_string = null;
                             logo_string = stationDetails.logo.ToString();
-                            tmp_image = tmp_bmp.get_img(logo_string);
+                            tmp_image = url2img.get_img(logo_string);
                             
                             if (tmp_image != null)
                             {
@@ -733,7 +733,7 @@ namespace SmartDeviceProject1
 
                             okladka_string = null;
                             okladka_string = stationDetails.okladka_arr[2].ToString();
-                            tmp_image = tmp_bmp.get_img(okladka_string);
+                            tmp_image = url2img.get_img(okladka_string);
                             if (tmp_image != null)
                             {
                                 graph2.DrawImage(tmp_image, p,le);
@@ -752,30 +752,30 @@ namespace SmartDeviceProject1
                         {
                             if (stationDetails.wykonawca_arr.Count == 8)
                             {
-                                graph2.DrawString(this.substring(wt[1].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
-                                graph2.DrawString(this.substring(wt[2].ToString()), fontLocalTmp, myBrush2, RectF_posi_2, fmt);
-                                graph2.DrawString(this.substring(wt[3].ToString()), fontLocalTmp, myBrush, RectF_posi_3, fmt);
-                                graph2.DrawString(this.substring(wt[4].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[1].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[2].ToString()), fontLocalTmp, myBrush2, RectF_posi_2, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[3].ToString()), fontLocalTmp, myBrush, RectF_posi_3, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[4].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
                             }
                             else if (stationDetails.wykonawca_arr.Count == 7 || stationDetails.wykonawca_arr.Count == 6)
                             {
-                                graph2.DrawString(this.substring(wt[2].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
-                                graph2.DrawString(this.substring(wt[3].ToString()), fontLocalTmp, myBrush2, RectF_posi_2, fmt);
-                                graph2.DrawString(this.substring(wt[4].ToString()), fontLocalTmp, myBrush, RectF_posi_3, fmt);
-                                graph2.DrawString(this.substring(wt[5].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[2].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[3].ToString()), fontLocalTmp, myBrush2, RectF_posi_2, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[4].ToString()), fontLocalTmp, myBrush, RectF_posi_3, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[5].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
                             }
                             else if (stationDetails.wykonawca_arr.Count == 5 || stationDetails.wykonawca_arr.Count == 4)
                             {
-                                graph2.DrawString(this.substring(wt[3].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
-                                graph2.DrawString(this.substring(wt[4].ToString()), fontLocalTmp, myBrush2, RectF_posi_2, fmt);
-                                graph2.DrawString(this.substring(wt[5].ToString()), fontLocalTmp, myBrush, RectF_posi_3, fmt);
-                                graph2.DrawString(this.substring(wt[6].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[3].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[4].ToString()), fontLocalTmp, myBrush2, RectF_posi_2, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[5].ToString()), fontLocalTmp, myBrush, RectF_posi_3, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[6].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
                             }
                             else if (stationDetails.wykonawca_arr.Count == 3)
                             {
-                                graph2.DrawString(this.substring(wt[2].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
-                                graph2.DrawString(this.substring(wt[3].ToString()), fontLocalTmp, myBrush, RectF_posi_2, fmt);
-                                graph2.DrawString(this.substring(wt[4].ToString()), fontLocalTmp, myBrush2, RectF_posi_3, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[2].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[3].ToString()), fontLocalTmp, myBrush, RectF_posi_2, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[4].ToString()), fontLocalTmp, myBrush2, RectF_posi_3, fmt);
                             }
                             else
                             {
@@ -802,7 +802,7 @@ namespace SmartDeviceProject1
                             
                             logo_string = null;
                             logo_string = stationDetails.logo.ToString();
-                            tmp_image = tmp_bmp.get_img(logo_string);
+                            tmp_image = url2img.get_img(logo_string);
                             
                             if (tmp_image != null)
                             {
@@ -812,7 +812,7 @@ namespace SmartDeviceProject1
                             
                             okladka_string = null;
                             okladka_string = stationDetails.okladka_arr[2].ToString();
-                            tmp_image = tmp_bmp.get_img(okladka_string);
+                            tmp_image = url2img.get_img(okladka_string);
                             if (tmp_image != null)
                             {
                                 graph2.DrawImage(tmp_image, p, le);
@@ -832,38 +832,38 @@ namespace SmartDeviceProject1
                         {
                             if (stationDetails.wykonawca_arr.Count == 8)
                             {
-                                graph2.DrawString(this.substring(wt[0].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
-                                graph2.DrawString(this.substring(wt[1].ToString()), fontLocalTmp, myBrush, RectF_posi_2, fmt);
-                                graph2.DrawString(this.substring(wt[2].ToString()), fontLocalTmp, myBrush2, RectF_posi_3, fmt);
-                                graph2.DrawString(this.substring(wt[3].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
-                                graph2.DrawString(this.substring(wt[4].ToString()), fontLocalTmp, myBrush, RectF_posi_5, fmt);
-                                graph2.DrawString(this.substring(wt[5].ToString()), fontLocalTmp, myBrush, RectF_posi_6, fmt);
-                                graph2.DrawString(this.substring(wt[6].ToString()), fontLocalTmp, myBrush, RectF_posi_7, fmt);
-                                graph2.DrawString(this.substring(wt[7].ToString()), fontLocalTmp, myBrush, RectF_posi_8, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[0].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[1].ToString()), fontLocalTmp, myBrush, RectF_posi_2, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[2].ToString()), fontLocalTmp, myBrush2, RectF_posi_3, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[3].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[4].ToString()), fontLocalTmp, myBrush, RectF_posi_5, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[5].ToString()), fontLocalTmp, myBrush, RectF_posi_6, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[6].ToString()), fontLocalTmp, myBrush, RectF_posi_7, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[7].ToString()), fontLocalTmp, myBrush, RectF_posi_8, fmt);
                             }
                             else if (stationDetails.wykonawca_arr.Count == 7 || stationDetails.wykonawca_arr.Count == 6)
                             {
-                                graph2.DrawString(this.substring(wt[1].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
-                                graph2.DrawString(this.substring(wt[2].ToString()), fontLocalTmp, myBrush, RectF_posi_2, fmt);
-                                graph2.DrawString(this.substring(wt[3].ToString()), fontLocalTmp, myBrush2, RectF_posi_3, fmt);
-                                graph2.DrawString(this.substring(wt[4].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
-                                graph2.DrawString(this.substring(wt[5].ToString()), fontLocalTmp, myBrush, RectF_posi_5, fmt);
-                                graph2.DrawString(this.substring(wt[6].ToString()), fontLocalTmp, myBrush, RectF_posi_6, fmt);
-                                graph2.DrawString(this.substring(wt[7].ToString()), fontLocalTmp, myBrush, RectF_posi_7, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[1].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[2].ToString()), fontLocalTmp, myBrush, RectF_posi_2, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[3].ToString()), fontLocalTmp, myBrush2, RectF_posi_3, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[4].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[5].ToString()), fontLocalTmp, myBrush, RectF_posi_5, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[6].ToString()), fontLocalTmp, myBrush, RectF_posi_6, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[7].ToString()), fontLocalTmp, myBrush, RectF_posi_7, fmt);
                             }
                             else if (stationDetails.wykonawca_arr.Count == 5 || stationDetails.wykonawca_arr.Count == 4)
                             {
-                                graph2.DrawString(this.substring(wt[2].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
-                                graph2.DrawString(this.substring(wt[3].ToString()), fontLocalTmp, myBrush, RectF_posi_2, fmt);
-                                graph2.DrawString(this.substring(wt[4].ToString()), fontLocalTmp, myBrush2, RectF_posi_3, fmt);
-                                graph2.DrawString(this.substring(wt[5].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
-                                graph2.DrawString(this.substring(wt[6].ToString()), fontLocalTmp, myBrush, RectF_posi_5, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[2].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[3].ToString()), fontLocalTmp, myBrush, RectF_posi_2, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[4].ToString()), fontLocalTmp, myBrush2, RectF_posi_3, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[5].ToString()), fontLocalTmp, myBrush, RectF_posi_4, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[6].ToString()), fontLocalTmp, myBrush, RectF_posi_5, fmt);
                             }
                             else if (stationDetails.wykonawca_arr.Count == 3)
                             {
-                                graph2.DrawString(this.substring(wt[3].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
-                                graph2.DrawString(this.substring(wt[4].ToString()), fontLocalTmp, myBrush, RectF_posi_2, fmt);
-                                graph2.DrawString(this.substring(wt[5].ToString()), fontLocalTmp, myBrush2, RectF_posi_3, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[3].ToString()), fontLocalTmp, myBrush, RectF_posi_1, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[4].ToString()), fontLocalTmp, myBrush, RectF_posi_2, fmt);
+                                graph2.DrawString(this.substring(wykonawca_tytul_arr[5].ToString()), fontLocalTmp, myBrush2, RectF_posi_3, fmt);
                             }
                             else
                             {
@@ -921,10 +921,10 @@ namespace SmartDeviceProject1
         {
             string lt = text;
             Font drawFont = new Font("Tahoma", 8, FontStyle.Regular);
-            SizeF measureszie;
-            measureszie = new SizeF();
-            measureszie = e.Graphics.MeasureString(lt, drawFont);
-            return measureszie;
+            SizeF measuresize;
+            measuresize = new SizeF();
+            measuresize = e.Graphics.MeasureString(lt, drawFont);
+            return measuresize;
         }
         public void ShowMe(Object o, EventArgs e)
         {
@@ -1061,127 +1061,127 @@ namespace SmartDeviceProject1
                 {
                     if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() == "")
                     {
-                        wt.Add("");
+                        wykonawca_tytul_arr.Add("");
                     }
                     else if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() != "")
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
                     }
                     else
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
                     }
                 }
             }
             else if (stationDetails.wykonawca_arr.Count == 7)
             {
-                wt.Add("");
+                wykonawca_tytul_arr.Add("");
                 for (int i = 0; i < stationDetails.wykonawca_arr.Count; i++)
                 {
                     if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() == "")
                     {
-                        wt.Add(" ");
+                        wykonawca_tytul_arr.Add(" ");
                     }
                     else if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() != "")
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
                     }
                     else
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
                     }
                 }
             }
             else if (stationDetails.wykonawca_arr.Count == 6)
             {
-                wt.Add("");
+                wykonawca_tytul_arr.Add("");
                 for (int i = 0; i < stationDetails.wykonawca_arr.Count; i++)
                 {
                     if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() == "")
                     {
-                        wt.Add(" ");
+                        wykonawca_tytul_arr.Add(" ");
                     }
                     else if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() != "")
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
                     }
                     else
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
                     }
                 }
-                wt.Add("");
+                wykonawca_tytul_arr.Add("");
             }
             else if (stationDetails.wykonawca_arr.Count == 5)
             {
-                wt.Add("");
-                wt.Add("");
+                wykonawca_tytul_arr.Add("");
+                wykonawca_tytul_arr.Add("");
                 for (int i = 0; i < stationDetails.wykonawca_arr.Count; i++)
                 {
                     if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() == "")
                     {
-                        wt.Add(" ");
+                        wykonawca_tytul_arr.Add(" ");
                     }
                     else if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() != "")
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
                     }
                     else
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
                     }
                 }
-                wt.Add("");
+                wykonawca_tytul_arr.Add("");
             }
             else if (stationDetails.wykonawca_arr.Count == 4)
             {
-                wt.Add("");
-                wt.Add("");
+                wykonawca_tytul_arr.Add("");
+                wykonawca_tytul_arr.Add("");
                 for (int i = 0; i < stationDetails.wykonawca_arr.Count; i++)
                 {
                     if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() == "")
                     {
-                        wt.Add(" ");
+                        wykonawca_tytul_arr.Add(" ");
                     }
                     else if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() != "")
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
                     }
                     else
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
                     }
                 }
-                wt.Add("");
-                wt.Add("");
+                wykonawca_tytul_arr.Add("");
+                wykonawca_tytul_arr.Add("");
             }
             else if (stationDetails.wykonawca_arr.Count == 3)
             {
-                wt.Add("");
-                wt.Add("");
-                wt.Add("");
+                wykonawca_tytul_arr.Add("");
+                wykonawca_tytul_arr.Add("");
+                wykonawca_tytul_arr.Add("");
                 for (int i = 0; i < stationDetails.wykonawca_arr.Count; i++)
                 {
                     if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() == "")
                     {
-                        wt.Add(" ");
+                        wykonawca_tytul_arr.Add(" ");
                     }
                     else if (stationDetails.wykonawca_arr[i].ToString() == "" && stationDetails.tytul_arr[i].ToString() != "")
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.tytul_arr[i].ToString());
                     }
                     else
                     {
-                        wt.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
+                        wykonawca_tytul_arr.Add(stationDetails.start_arr[i].ToString() + " " + stationDetails.wykonawca_arr[i].ToString() + " - " + stationDetails.tytul_arr[i].ToString());
                     }
                 }
-                wt.Add("");
-                wt.Add("");
+                wykonawca_tytul_arr.Add("");
+                wykonawca_tytul_arr.Add("");
             }
         }
         private void wykonawca_tytul_text_clear()
         {
-            wt.Clear();
+            wykonawca_tytul_arr.Clear();
         }
         private void vol_dec_btn_Click(Object sender, EventArgs e)
         {

@@ -53,7 +53,7 @@ namespace MiastoMuzyki.Tests
             string now = DateTime.Now.ToString("HH:mm");
             Assert.InRange(Minutes(details.start_arr[2].ToString(), now), 0, 2);
             Assert.InRange(Minutes(now, details.start_arr[3].ToString()), 0, 2);
-            ArrayList rows = (ArrayList)App.Get(stacja, "wt");
+            ArrayList rows = (ArrayList)App.Get(stacja, "wykonawca_tytul_arr");
             Assert.Equal(8, rows.Count);
             for (int i = 0; i < 8; i++)
             {
