@@ -95,16 +95,15 @@ namespace SmartDeviceProject1
                 graphTmp.DrawImage(bm_logo, x, y);
                 int line_h = (h - menu_height - menu_height) / 12;
                 // tytuˆ
-                int tmp_w = w;
                 String tmp_tekst = "Miasto Muzyki";
                 int tmp_x = p_x(e, tmp_tekst, font12);
                 int tmp_h = p_h(e, tmp_tekst, font12);
-                RectangleF tmp_znak = new RectangleF(tmp_x, line_h, tmp_w, tmp_h);
+                RectangleF tmp_znak = new RectangleF(tmp_x, line_h, w, tmp_h);
                 graphTmp.DrawString(tmp_tekst, font12, col_white, tmp_znak);
                 tmp_tekst = "Pocket PC";
                 tmp_x = p_x(e, tmp_tekst, font07);
                 tmp_h = p_h(e, tmp_tekst, font07);
-                tmp_znak = new RectangleF(tmp_x, (2 * line_h), tmp_w, tmp_h);
+                tmp_znak = new RectangleF(tmp_x, (2 * line_h), w, tmp_h);
                 graphTmp.DrawString(tmp_tekst, font07, col_white, tmp_znak);
                 // wersja
                 tmp_tekst = "";
@@ -122,26 +121,26 @@ namespace SmartDeviceProject1
                 }
                 tmp_x = p_x(e, tmp_tekst, font07);
                 tmp_h = p_h(e, tmp_tekst, font07);
-                tmp_znak = new RectangleF(tmp_x, (3 * line_h), tmp_w, tmp_h);
+                tmp_znak = new RectangleF(tmp_x, (3 * line_h), w, tmp_h);
                 graphTmp.DrawString(tmp_tekst, font07, col_white, tmp_znak);
                 
                 
                 tmp_tekst = "Example Radio Studio";
                 tmp_x = p_x(e, tmp_tekst, font09);
                 tmp_h = p_h(e, tmp_tekst, font09);
-                tmp_znak = new RectangleF(tmp_x, (8 * line_h), tmp_w, tmp_h);
+                tmp_znak = new RectangleF(tmp_x, (8 * line_h), w, tmp_h);
                 graphTmp.DrawString(tmp_tekst, font09, col_white, tmp_znak);
 
                 tmp_tekst = "support@radio.example";
                 tmp_x = p_x(e, tmp_tekst, font08);
                 tmp_h = p_h(e, tmp_tekst, font08);
-                tmp_znak = new RectangleF(tmp_x, (9 * line_h), tmp_w, tmp_h);
+                tmp_znak = new RectangleF(tmp_x, (9 * line_h), w, tmp_h);
                 graphTmp.DrawString(tmp_tekst, font08, col_white, tmp_znak);
 
                 tmp_tekst = "www.radio.example";
                 tmp_x = p_x(e, tmp_tekst, font08);
                 tmp_h = p_h(e, tmp_tekst, font08);
-                tmp_znak = new RectangleF(tmp_x, (10 * line_h), tmp_w, tmp_h);
+                tmp_znak = new RectangleF(tmp_x, (10 * line_h), w, tmp_h);
                 graphTmp.DrawString(tmp_tekst, font08, col_yellow, tmp_znak);
 
 
@@ -149,7 +148,7 @@ namespace SmartDeviceProject1
                 tmp_tekst = "Copyright © " + year + " Example Broadcasting Ltd.";
                 tmp_x = p_x(e, tmp_tekst, font07);
                 tmp_h = p_h(e, tmp_tekst, font07);
-                tmp_znak = new RectangleF(tmp_x, (11 * line_h), tmp_w, tmp_h);
+                tmp_znak = new RectangleF(tmp_x, (11 * line_h), w, tmp_h);
                 graphTmp.DrawString(tmp_tekst, font07, col_white, tmp_znak);
                 // bufor do bitmapy
                 Graphics g = e.Graphics;
@@ -163,7 +162,7 @@ namespace SmartDeviceProject1
                 {
                     if (bm_logo != null)
                     {
-                        ((IDisposable)bm_logo).Dispose();
+                        bm_logo.Dispose();
                     }
                 }
             }
@@ -171,7 +170,7 @@ namespace SmartDeviceProject1
             {
                 if (graphTmp != null)
                 {
-                    ((IDisposable)graphTmp).Dispose();
+                    graphTmp.Dispose();
                 }
                 bmTmp.Dispose();
                 font07.Dispose();

@@ -139,7 +139,7 @@ namespace SmartDeviceProject1
                                 else
                                 {
                                     string[] raw_value = start.Split(new Char[] { '-', ' ', ':' });
-                                    string value = get_new_time(raw_value[3].ToString() + ":" + raw_value[4].ToString());
+                                    string value = get_new_time(raw_value[3] + ":" + raw_value[4]);
                                     start_arr.Add(value);
                                 }
                             }
@@ -207,8 +207,7 @@ namespace SmartDeviceProject1
         private int get_time_zone_dif(string timezonename)
         {
             int d = 0;
-            string tzn = timezonename;
-            switch (tzn)
+            switch (timezonename)
             {
                 case "Afghanistan Standard Time": d = 270; break;
                 case "Alaskan Standard Time": d = -540; break;
@@ -294,7 +293,7 @@ namespace SmartDeviceProject1
         }
         private string get_new_time(string hour_in)
         {
-            string zoneName = TimeZone.CurrentTimeZone.StandardName.ToString();
+            string zoneName = TimeZone.CurrentTimeZone.StandardName;
             if (zoneName != "")
             {
                 time_dif = get_time_zone_dif(zoneName);
@@ -304,7 +303,6 @@ namespace SmartDeviceProject1
             {
                 time_dif = 60;
             }
-            string time_in = hour_in;
             //Variables
             // Variables
             String[] q_h;
@@ -316,7 +314,7 @@ namespace SmartDeviceProject1
             Int32 h;
             Int32 m;
             //Conduct variables
-            q_h = time_in.Split(':');
+            q_h = hour_in.Split(':');
             h1 = Int32.Parse(q_h[0]);
             m1 = Int32.Parse(q_h[1]);
             c = -60;

@@ -356,8 +356,7 @@ namespace SmartDeviceProject1
 	            if (backBuffer == null) 
 	            {
 	                //创建缓冲图片
-	                Size size = this.ClientSize;
-	                backBuffer = new Bitmap(size.Width, this.ClientSize.Height - menu_height);
+	                backBuffer = new Bitmap(this.ClientSize.Width, this.ClientSize.Height - menu_height);
 	            }
 	            Graphics backGraphics = Graphics.FromImage(backBuffer);
 	            try
@@ -366,9 +365,8 @@ namespace SmartDeviceProject1
 	                
 	                backGraphics.DrawString(str, titleFont, titleBrush, title, sf);
 	                
-	                Graphics g = e.Graphics;
 	                //图形显示到容器显示表面(这里是指我的对话框)，
-	                g.DrawImage(backBuffer, 0, 0);
+	                e.Graphics.DrawImage(backBuffer, 0, 0);
 	            }
 	            finally
 	            {
@@ -505,8 +503,7 @@ namespace SmartDeviceProject1
         private void listview_ItemActivate(object sender, EventArgs e){
 			try{
 				stacja = null;
-				System.Windows.Forms.ListView.SelectedIndexCollection items = listview.SelectedIndices;
-	        	selected_item_index_ = items[0];
+	        	selected_item_index_ = listview.SelectedIndices[0];
 	        	
 				sid = allStations.station_ids[selected_item_index_].ToString();
 				int sidd = short.Parse(sid);
@@ -657,10 +654,6 @@ namespace SmartDeviceProject1
 		}
 		
 		void save_config(){
-			string new_lng = glob_menulng.ToString();
-			string new_vol = glob_vol.ToString();
-			string new_fav = glob_fav.ToString();
-			string new_fav_ids = glob_fav_ids.ToString();
 			XmlWriterSettings settings = new XmlWriterSettings();
 			settings.Indent = true;
 			settings.OmitXmlDeclaration = true;
@@ -668,16 +661,16 @@ namespace SmartDeviceProject1
 			
 	        w.WriteStartElement("xml");
 	        	w.WriteStartElement("language");
-	            w.WriteString(new_lng);
+	            w.WriteString(glob_menulng);
 	            w.WriteEndElement();
 	            w.WriteStartElement("volume");
-	            w.WriteString(new_vol);
+	            w.WriteString(glob_vol);
 	            w.WriteEndElement();
 	            w.WriteStartElement("favourites");
-	            w.WriteString(new_fav);
+	            w.WriteString(glob_fav);
 	            w.WriteEndElement();
 	            w.WriteStartElement("stationid");
-	            w.WriteString(new_fav_ids);
+	            w.WriteString(glob_fav_ids);
 	            w.WriteEndElement();
 	        w.WriteEndElement();
         	w.Close();

@@ -94,7 +94,7 @@ namespace SmartDeviceProject1
             
             stringSize = e.Graphics.MeasureString(text, font);
             int x = (int)(w - stringSize.Width) / 2;
-            RectangleF labelRect = new RectangleF(x, (int)y, stringSize.Width, stringSize.Height);
+            RectangleF labelRect = new RectangleF(x, y, stringSize.Width, stringSize.Height);
             e.Graphics.DrawString(text, font, labelBrush, labelRect);
             font.Dispose();
             labelBrush.Dispose();
@@ -138,7 +138,7 @@ namespace SmartDeviceProject1
                 int progress_x = (length - 3) * percentage / 100;
                 using (Graphics gr = this.CreateGraphics())
                 {
-                    gr.DrawRectangle(Pens.White, new Rectangle((w - length) / 2, y, length, 6));
+                    gr.DrawRectangle(Pens.White, new Rectangle(x, y, length, 6));
                     gr.FillRectangle(Brushes.White, new Rectangle(x + 2, y + 2, progress_x, 3));
                 }
             }

@@ -376,11 +376,10 @@ namespace SmartDeviceProject1
                     MM.stream_player.settings.mute = false;
                     this.vol_text.ForeColor = Color.White;
                 }
-                string url = MM.allStations.station_urls[MM.selected_item_index_].ToString();
-                MM.stream_player.URL = url;
+                MM.stream_player.URL = MM.allStations.station_urls[MM.selected_item_index_].ToString();
                 MM.stream_player.controls.play();
                 int place=0;
-                string fav_i = MM.glob_fav_ids.ToString();
+                string fav_i = MM.glob_fav_ids;
                 place = fav_i.IndexOf("," + this.sid + ",");
                 if (place == 0 && fav_i.Length > 1)
                 {
@@ -721,7 +720,7 @@ namespace SmartDeviceProject1
                             graph2.DrawImage(this.bmp_tmp, 0, 0);
 
                             logo_string = null;
-                            logo_string = stationDetails.logo.ToString();
+                            logo_string = stationDetails.logo;
                             tmp_image = url2img.get_img(logo_string);
                             
                             if (tmp_image != null)
@@ -801,7 +800,7 @@ namespace SmartDeviceProject1
                             graph2.DrawImage(this.bmp_tmp, 0, 0);
                             
                             logo_string = null;
-                            logo_string = stationDetails.logo.ToString();
+                            logo_string = stationDetails.logo;
                             tmp_image = url2img.get_img(logo_string);
                             
                             if (tmp_image != null)
@@ -896,11 +895,10 @@ namespace SmartDeviceProject1
                 fmt.Dispose();
                 System.Threading.Monitor.Exit(stationDetails);
             }
-            Graphics graphicsObj = e.Graphics;
             try
             {
                 // tutaj wynik
-                graphicsObj.DrawImage(memoryBitmap, 0, 0);
+                e.Graphics.DrawImage(memoryBitmap, 0, 0);
             }
             finally
             {
@@ -919,11 +917,10 @@ namespace SmartDeviceProject1
         }
         private SizeF MeasureStringMin(PaintEventArgs e, string text)
         {
-            string lt = text;
             Font drawFont = new Font("Tahoma", 8, FontStyle.Regular);
             SizeF measuresize;
             measuresize = new SizeF();
-            measuresize = e.Graphics.MeasureString(lt, drawFont);
+            measuresize = e.Graphics.MeasureString(text, drawFont);
             return measuresize;
         }
         public void ShowMe(Object o, EventArgs e)
@@ -1025,7 +1022,7 @@ namespace SmartDeviceProject1
         }
         private void menu_right_ulubione_dodaj_Click(Object sender, EventArgs e)
         {
-            string fav_tmp = MM.glob_fav_ids.ToString();
+            string fav_tmp = MM.glob_fav_ids;
             fav_tmp = fav_tmp + "," + this.sid + ",";
             fav_tmp=fav_tmp.Replace(",,", ",");
             MM.glob_fav_ids = fav_tmp;
@@ -1036,7 +1033,7 @@ namespace SmartDeviceProject1
         private void menu_right_ulubione_usun_Click(Object sender, EventArgs e)
         {
             int place_tmp=0;
-            string fav_tmp = MM.glob_fav_ids.ToString();
+            string fav_tmp = MM.glob_fav_ids;
 
             place_tmp= fav_tmp.IndexOf("," + this.sid + ",");
 
@@ -1342,11 +1339,8 @@ namespace SmartDeviceProject1
 
         private void save_config()
         {
-            string menulanguages = MM.glob_menulng.ToString();
             string volume = MM.stream_player.settings.volume.ToString();
             MM.glob_vol = volume;
-            string favourites = MM.glob_fav.ToString();
-            string fav_ids = MM.glob_fav_ids.ToString();
 
             System.Xml.XmlWriterSettings settings = new System.Xml.XmlWriterSettings();
             settings.Indent = true;
@@ -1356,16 +1350,16 @@ namespace SmartDeviceProject1
                 // Write element
                 writer.WriteStartElement("xml");
                 writer.WriteStartElement("language");
-                writer.WriteString(menulanguages);
+                writer.WriteString(MM.glob_menulng);
                 writer.WriteEndElement();
                 writer.WriteStartElement("volume");
                 writer.WriteString(volume);
                 writer.WriteEndElement();
                 writer.WriteStartElement("favourites");
-                writer.WriteString(favourites);
+                writer.WriteString(MM.glob_fav);
                 writer.WriteEndElement();
                 writer.WriteStartElement("stationid");
-                writer.WriteString(fav_ids);
+                writer.WriteString(MM.glob_fav_ids);
                 writer.WriteEndElement();
                 writer.WriteEndElement();
                 writer.Close();
@@ -1511,7 +1505,7 @@ namespace SmartDeviceProject1
                 }
                 for (int i = 0; i < z; i++)
                 {
-                    add = add + words[i].ToString() + " ";
+                    add = add + words[i] + " ";
                 }
                 text2 = add.Trim() + "...";
             }
