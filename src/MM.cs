@@ -657,23 +657,23 @@ namespace SmartDeviceProject1
 			XmlWriterSettings settings = new XmlWriterSettings();
 			settings.Indent = true;
 			settings.OmitXmlDeclaration = true;
-			XmlWriter w = XmlWriter.Create(conf_xml, settings);
+			XmlWriter writer = XmlWriter.Create(conf_xml, settings);
 			
-	        w.WriteStartElement("xml");
-	        	w.WriteStartElement("language");
-	            w.WriteString(glob_menulng);
-	            w.WriteEndElement();
-	            w.WriteStartElement("volume");
-	            w.WriteString(glob_vol);
-	            w.WriteEndElement();
-	            w.WriteStartElement("favourites");
-	            w.WriteString(glob_fav);
-	            w.WriteEndElement();
-	            w.WriteStartElement("stationid");
-	            w.WriteString(glob_fav_ids);
-	            w.WriteEndElement();
-	        w.WriteEndElement();
-        	w.Close();
+	        writer.WriteStartElement("xml");
+	        	writer.WriteStartElement("language");
+	            writer.WriteString(glob_menulng);
+	            writer.WriteEndElement();
+	            writer.WriteStartElement("volume");
+	            writer.WriteString(glob_vol);
+	            writer.WriteEndElement();
+	            writer.WriteStartElement("favourites");
+	            writer.WriteString(glob_fav);
+	            writer.WriteEndElement();
+	            writer.WriteStartElement("stationid");
+	            writer.WriteString(glob_fav_ids);
+	            writer.WriteEndElement();
+	        writer.WriteEndElement();
+        	writer.Close();
 		}
 		void copy_skins_buttons(){
 			if(!Directory.Exists(@"\Application Data\Miasto Muzyki\images\")){

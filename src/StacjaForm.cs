@@ -582,12 +582,12 @@ namespace SmartDeviceProject1
                         r_h = 45;
                         //places
                         //kolumna1
-                        o_x = 350;
-                        o_w = 30;
-                        o_y = 420;
+                        o_y = 350;
+                        o_x = 30;
+                        o_w = 420;
                         o_h = 30;
                         // wyrownanie wertykalne
-                        l = o_x + ((230 - (stationDetails.wykonawca_arr.Count * o_h)) / 2);
+                        l = o_y + ((230 - (stationDetails.wykonawca_arr.Count * o_h)) / 2);
 
                         // grafika okladki
                         p = 28;
@@ -599,14 +599,14 @@ namespace SmartDeviceProject1
                         RectF_posi_bold1 = new RectangleF(r_x, r_y + r_h, r_w, r_h);
                         RectF_posi_bold2 = new RectangleF(r_x, r_y + 2 * r_h, r_w, r_h);
 
-                        RectF_posi_1 = new RectangleF(o_w, l, o_y, o_h);
-                        RectF_posi_2 = new RectangleF(o_w, l + o_h, o_y, o_h);
-                        RectF_posi_3 = new RectangleF(o_w, l + 2 * o_h, o_y, o_h);
-                        RectF_posi_4 = new RectangleF(o_w, l + 3 * o_h, o_y, o_h);
-                        RectF_posi_5 = new RectangleF(o_w, l + 4 * o_h, o_y, o_h);
-                        RectF_posi_6 = new RectangleF(o_w, l + 5 * o_h, o_y, o_h);
-                        RectF_posi_7 = new RectangleF(o_w, l + 6 * o_h, o_y, o_h);
-                        RectF_posi_8 = new RectangleF(o_w, l + 7 * o_h, o_y, o_h);
+                        RectF_posi_1 = new RectangleF(o_x, l, o_w, o_h);
+                        RectF_posi_2 = new RectangleF(o_x, l + o_h, o_w, o_h);
+                        RectF_posi_3 = new RectangleF(o_x, l + 2 * o_h, o_w, o_h);
+                        RectF_posi_4 = new RectangleF(o_x, l + 3 * o_h, o_w, o_h);
+                        RectF_posi_5 = new RectangleF(o_x, l + 4 * o_h, o_w, o_h);
+                        RectF_posi_6 = new RectangleF(o_x, l + 5 * o_h, o_w, o_h);
+                        RectF_posi_7 = new RectangleF(o_x, l + 6 * o_h, o_w, o_h);
+                        RectF_posi_8 = new RectangleF(o_x, l + 7 * o_h, o_w, o_h);
                     }
                     else if ((w_org == 480 && h_org == 640) || (w_org == 640 && h_org == 480))
                     {
@@ -617,11 +617,11 @@ namespace SmartDeviceProject1
                         r_h = 45;
                         //places
                         //kolumna1
-                        o_x = 350;
-                        o_w = 30;
-                        o_y = 420;
+                        o_y = 350;
+                        o_x = 30;
+                        o_w = 420;
                         o_h = 21;
-                        l = o_x; ;
+                        l = o_y; ;
 
                         // grafika okladki
                         p = 28;
@@ -633,10 +633,10 @@ namespace SmartDeviceProject1
                         RectF_posi_bold1 = new RectangleF(r_x, r_y + r_h, r_w, r_h);
                         RectF_posi_bold2 = new RectangleF(r_x, r_y + 2 * r_h, r_w, r_h);
 
-                        RectF_posi_1 = new RectangleF(o_w, l, o_y, o_h);
-                        RectF_posi_2 = new RectangleF(o_w, l + o_h, o_y, o_h);
-                        RectF_posi_3 = new RectangleF(o_w, l + 2 * o_h, o_y, o_h);
-                        RectF_posi_4 = new RectangleF(o_w, l + 3 * o_h, o_y, o_h);
+                        RectF_posi_1 = new RectangleF(o_x, l, o_w, o_h);
+                        RectF_posi_2 = new RectangleF(o_x, l + o_h, o_w, o_h);
+                        RectF_posi_3 = new RectangleF(o_x, l + 2 * o_h, o_w, o_h);
+                        RectF_posi_4 = new RectangleF(o_x, l + 3 * o_h, o_w, o_h);
                     }
                     ////
                     else if ((w_org == 240 && h_org == 320) || (w_org == 320 && h_org == 240))
@@ -649,12 +649,12 @@ namespace SmartDeviceProject1
                         r_h = 23;
                         //places
                         //kolumna1
-                        o_x = 175;
-                        o_w = 15;
-                        o_y = 210;
+                        o_y = 175;
+                        o_x = 15;
+                        o_w = 210;
                         o_h = 11;
                         //wyrownanie wertykalne
-                        l = o_x; ;
+                        l = o_y; ;
 
                         // grafika okladki
                         p = 14;
@@ -666,10 +666,10 @@ namespace SmartDeviceProject1
                         RectF_posi_bold1 = new RectangleF(r_x, r_y + r_h, r_w, r_h);
                         RectF_posi_bold2 = new RectangleF(r_x, r_y + 2 * r_h, r_w, r_h);
 
-                        RectF_posi_1 = new RectangleF(o_w, l, o_y, o_h);
-                        RectF_posi_2 = new RectangleF(o_w, l + o_h, o_y, o_h);
-                        RectF_posi_3 = new RectangleF(o_w, l + 2 * o_h, o_y, o_h);
-                        RectF_posi_4 = new RectangleF(o_w, l + 3 * o_h, o_y, o_h);
+                        RectF_posi_1 = new RectangleF(o_x, l, o_w, o_h);
+                        RectF_posi_2 = new RectangleF(o_x, l + o_h, o_w, o_h);
+                        RectF_posi_3 = new RectangleF(o_x, l + 2 * o_h, o_w, o_h);
+                        RectF_posi_4 = new RectangleF(o_x, l + 3 * o_h, o_w, o_h);
                     }
                     else if ((w_org == 240 && h_org == 400) || (w_org == 400 && h_org == 240))
                     {
@@ -680,12 +680,12 @@ namespace SmartDeviceProject1
                         r_h = 23;
                         //places
                         //kolumna1
-                        o_x = 175;
-                        o_w = 15;
-                        o_y = 210;
+                        o_y = 175;
+                        o_x = 15;
+                        o_w = 210;
                         o_h = 15;
                         //wyrownanie wertykalne
-                        l = o_x + ((115 - (stationDetails.wykonawca_arr.Count * o_h)) / 2);
+                        l = o_y + ((115 - (stationDetails.wykonawca_arr.Count * o_h)) / 2);
 
                         // grafika okladki
                         p = 14;
@@ -697,14 +697,14 @@ namespace SmartDeviceProject1
                         RectF_posi_bold1 = new RectangleF(r_x, r_y + r_h, r_w, r_h);
                         RectF_posi_bold2 = new RectangleF(r_x, r_y + 2 * r_h, r_w, r_h);
 
-                        RectF_posi_1 = new RectangleF(o_w, l, o_y, o_h);
-                        RectF_posi_2 = new RectangleF(o_w, l + o_h, o_y, o_h);
-                        RectF_posi_3 = new RectangleF(o_w, l + 2 * o_h, o_y, o_h);
-                        RectF_posi_4 = new RectangleF(o_w, l + 3 * o_h, o_y, o_h);
-                        RectF_posi_5 = new RectangleF(o_w, l + 4 * o_h, o_y, o_h);
-                        RectF_posi_6 = new RectangleF(o_w, l + 5 * o_h, o_y, o_h);
-                        RectF_posi_7 = new RectangleF(o_w, l + 6 * o_h, o_y, o_h);
-                        RectF_posi_8 = new RectangleF(o_w, l + 7 * o_h, o_y, o_h);
+                        RectF_posi_1 = new RectangleF(o_x, l, o_w, o_h);
+                        RectF_posi_2 = new RectangleF(o_x, l + o_h, o_w, o_h);
+                        RectF_posi_3 = new RectangleF(o_x, l + 2 * o_h, o_w, o_h);
+                        RectF_posi_4 = new RectangleF(o_x, l + 3 * o_h, o_w, o_h);
+                        RectF_posi_5 = new RectangleF(o_x, l + 4 * o_h, o_w, o_h);
+                        RectF_posi_6 = new RectangleF(o_x, l + 5 * o_h, o_w, o_h);
+                        RectF_posi_7 = new RectangleF(o_x, l + 6 * o_h, o_w, o_h);
+                        RectF_posi_8 = new RectangleF(o_x, l + 7 * o_h, o_w, o_h);
                     }
 
                     //
