@@ -74,7 +74,7 @@ namespace SmartDeviceProject1
             SolidBrush col_white = new SolidBrush(Color.White);
             SolidBrush col_yellow = new SolidBrush(Color.Gold);
 
-            // Bitmap tworz€cy p‡ttno zast‚pcze
+            // Bitmap tworzący płótno zastępcze
             Bitmap bmTmp = null;
             if (bmTmp == null)
             {
@@ -94,7 +94,7 @@ namespace SmartDeviceProject1
                 graphTmp.Clear(this.BackColor);
                 graphTmp.DrawImage(bm_logo, x, y);
                 int line_h = (h - menu_height - menu_height) / 12;
-                // tytuˆ
+                // tytuł
                 String tmp_tekst = "Miasto Muzyki";
                 int tmp_x = p_x(e, tmp_tekst, font12);
                 int tmp_h = p_h(e, tmp_tekst, font12);

@@ -158,7 +158,7 @@ namespace SmartDeviceProject1
                 }
             }
         }
-        //Przypisz tylko TYTUY do tablicy
+        //Przypisz tylko TYTUŁY do tablicy
         public void check_update(string sid)
         {
             this.update_check_arr.Clear();
@@ -202,7 +202,7 @@ namespace SmartDeviceProject1
         #region Funkcja odczytu nazwy strefy czasowej i przesun
 
         /************************************
-        * Wczytaj konfiguracj xml
+        * Wczytaj konfigurację xml
         ***************/
         private int get_time_zone_dif(string timezonename)
         {
