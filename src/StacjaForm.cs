@@ -257,9 +257,8 @@ namespace SmartDeviceProject1
                     Microsoft.WindowsCE.Forms.SystemSettings.ScreenOrientation =
                     Microsoft.WindowsCE.Forms.ScreenOrientation.Angle0;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    ex = null;
                 }
             }
         }
@@ -397,9 +396,8 @@ namespace SmartDeviceProject1
                     this.menu_right_ulubione_usun.Enabled = false;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex = null;
             }
             finally
             {
@@ -471,9 +469,6 @@ namespace SmartDeviceProject1
             int o_w;
             int o_h;
 
-            int m_y;
-            int m_h;
-
             int l;
             int le;
 
@@ -508,8 +503,6 @@ namespace SmartDeviceProject1
                 o_y = 0;
                 o_w = 0;
                 o_h = 0;
-                m_y = 0;
-                m_h = 0;
                 l = 0;
                 le = 0;
                 RectF_posi_bold = new RectangleF();
@@ -743,9 +736,8 @@ namespace SmartDeviceProject1
                             graph2.DrawString(this.tytul_cur, fontLocalboldTmp, myBrush, RectF_posi_bold1);
                             graph2.DrawString(this.plyta_cur, fontLocalTmp, myBrush, RectF_posi_bold2);
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
-                            ex = null;
                         }
                         try
                         {
@@ -783,9 +775,8 @@ namespace SmartDeviceProject1
                             }
 
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
-                            ex = null;
                         }
                     }
                     //
@@ -823,9 +814,8 @@ namespace SmartDeviceProject1
                             graph2.DrawString(this.tytul_cur, fontLocalboldTmp, myBrush, RectF_posi_bold1);
                             graph2.DrawString(this.plyta_cur, fontLocalTmp, myBrush, RectF_posi_bold2);
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
-                            ex = null;
                         }
                         try
                         {
@@ -870,9 +860,8 @@ namespace SmartDeviceProject1
                                 graph2.DrawString("", fontLocalTmp, myBrush, RectF_posi_1);
                             }
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
-                            ex = null;
                         }
                     }
                     //
@@ -1409,9 +1398,8 @@ namespace SmartDeviceProject1
             {
                 stationDetails.check_update(sid);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex = null;
             }
             if (stationDetails.tytul_arr.Count == 0)
             {
@@ -1447,9 +1435,8 @@ namespace SmartDeviceProject1
                         this.wykonawca_tytul_text();
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    ex = null;
                 }
                 finally
                 {
@@ -1467,9 +1454,8 @@ namespace SmartDeviceProject1
                             this.Refresh();
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
-                        ex = null;
                     }
                     finally
                     {
